@@ -176,7 +176,7 @@ public class GameMaster : MonoBehaviour
 
         timeLeft -= Time.deltaTime;
         fill.fillAmount = timeLeft / 22.5f;
-        if (timeLeft < 0)
+        if (timeLeft < 0 && !gameOverInformer)
         {
             GameOver();
         }
