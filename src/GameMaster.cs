@@ -382,6 +382,10 @@ public class GameMaster : MonoBehaviour
         string url = "http://dreamlo.com/lb/" + dl.privateCode + "/add/" + UnityWebRequest.EscapeURL(name) + "/" + score + "/" + py + "/" + UnityWebRequest.EscapeURL(phone);
         UnityWebRequest www = UnityWebRequest.Get(url);
         yield return www.SendWebRequest();
+        if (!string.IsNullOrEmpty(www.error))
+        {
+            Debug.Log("Error Uploading: " + www.error);
+        }
         if (www.isDone)
         {
             www.Dispose();
@@ -426,6 +430,10 @@ public class GameMaster : MonoBehaviour
     {
         UnityWebRequest www = UnityWebRequest.Get(url);
         yield return www.SendWebRequest();
+        if (!string.IsNullOrEmpty(www.error))
+        {
+            Debug.Log("Error Deleting: " + www.error);
+        }
         if (www.isDone)
         {
             www.Dispose();
