@@ -616,7 +616,7 @@ public class GameMaster : MonoBehaviour
         float FullSpeed = Range / (Mathf.Cos(angleToTan) * timeTillHit); 
         float vx = FullSpeed * Mathf.Cos(angleToTan);
         float vy = FullSpeed * Mathf.Sin(angleToTan);
-        GameObject obj = Instantiate(aimedBottle, startPos, Quaternion.Euler(new Vector3(0f,0f,0f)));
+        GameObject obj = Instantiate(aimedBottle, startPos, Quaternion.identity);
         Rigidbody2D bodyObj = obj.GetComponent<Rigidbody2D>();
         bodyObj.velocity = new Vector2(vx, vy);
         yield return new WaitForSeconds(Random.Range(0.5f,1f));
@@ -633,7 +633,7 @@ public class GameMaster : MonoBehaviour
         float FullSpeed = xRange / (Mathf.Cos(angleToTan) * timeTillHit);
         float vx = FullSpeed * Mathf.Cos(angleToTan);
         float vy = FullSpeed * Mathf.Sin(angleToTan);
-        GameObject fish1 = Instantiate(fish, startPos, Quaternion.Euler(new Vector2(0f, 0f)));
+        GameObject fish1 = Instantiate(fish, startPos, Quaternion.identity);
         Rigidbody2D fish2 = fish1.GetComponent<Rigidbody2D>();
         fish2.velocity = new Vector2(vx, vy);
 
@@ -643,7 +643,7 @@ public class GameMaster : MonoBehaviour
     IEnumerator Seagull()
     {
         Vector2 startPos = new Vector2(-9f, Random.Range(-2f,2f));
-        GameObject seagull1 = Instantiate(seagull, startPos, Quaternion.Euler(new Vector2(0f, 0f)));
+        GameObject seagull1 = Instantiate(seagull, startPos, Quaternion.identity);
         seagull1.transform.parent = backgroundlayer.transform;
         yield return new WaitForSeconds(Random.Range(1f, 4f));
         seagullFly();
