@@ -351,9 +351,9 @@ public class GameMaster : MonoBehaviour
             counter += Time.deltaTime;
             float alpha = Mathf.Lerp(0, 0.95f, counter / 1f);
             float time = Mathf.Lerp(1, 0f, counter / 1f);
-            float t = Mathf.Lerp(rotateAngle, 0f, counter / 1f);
-            c.transform.rotation = Quaternion.Euler(0f, 0f, Mathf.Sin(Time.realtimeSinceStartup) * t);
-            background.transform.rotation = Quaternion.Euler(0f, 0f, Mathf.Sin(Time.realtimeSinceStartup) * t);
+            float angle = Mathf.Lerp(rotateAngle, 0f, counter / 1f);
+            c.transform.rotation = Quaternion.Euler(0f, 0f, Mathf.Sin(Time.realtimeSinceStartup) * angle);
+            background.transform.rotation = Quaternion.Euler(0f, 0f, Mathf.Sin(Time.realtimeSinceStartup) * angle);
             gameOverUI.transform.GetChild(0).gameObject.GetComponent<Image>().color = new Color(10f / 255f, 0f, 1f, alpha);
             gameOverUI.GetComponent<Image>().color = new Color(1f,1f,1f, alpha);
             Time.timeScale = time;
@@ -448,9 +448,9 @@ public class GameMaster : MonoBehaviour
         {
             counter += Time.deltaTime;
             float alpha = Mathf.Lerp(1, 0f, counter / 1f);
-            float time = Mathf.Lerp(0, rotateAngle, counter / 1f);
-            c.transform.rotation = Quaternion.Euler(0f, 0f, Mathf.Sin(Time.realtimeSinceStartup) * time);
-            background.transform.rotation = Quaternion.Euler(0f, 0f, Mathf.Sin(Time.realtimeSinceStartup) * time);
+            float angle = Mathf.Lerp(0, rotateAngle, counter / 1f);
+            c.transform.rotation = Quaternion.Euler(0f, 0f, Mathf.Sin(Time.realtimeSinceStartup) * angle);
+            background.transform.rotation = Quaternion.Euler(0f, 0f, Mathf.Sin(Time.realtimeSinceStartup) * angle);
             startGameUI.GetComponent<Image>().color = new Color(0f,0f,0f, alpha);
             yield return null;
         }
@@ -634,8 +634,8 @@ public class GameMaster : MonoBehaviour
         float vx = FullSpeed * Mathf.Cos(angleToTan);
         float vy = FullSpeed * Mathf.Sin(angleToTan);
         GameObject fish1 = Instantiate(fish, startPos, Quaternion.identity);
-        Rigidbody2D fish2 = fish1.GetComponent<Rigidbody2D>();
-        fish2.velocity = new Vector2(vx, vy);
+        Rigidbody2D fishBody = fish1.GetComponent<Rigidbody2D>();
+        fishBody.velocity = new Vector2(vx, vy);
 
         yield return new WaitForSeconds(Random.Range(1f, 4f));
         JumpingFish();
