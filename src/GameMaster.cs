@@ -90,7 +90,7 @@ public class GameMaster : MonoBehaviour
     bool fishTimes;
     bool seagullTimes;
 
-    int i;
+    int dayPhase;
     float changeBg;
     SpriteRenderer[] sprites;
     SpriteRenderer[] sprites2;
@@ -185,7 +185,7 @@ public class GameMaster : MonoBehaviour
         {
             changeBg = Time.time + fullDayTime / 3;
             var list = new List<SpriteRenderer>();
-            switch (i)
+            switch (dayPhase)
             {
                 case 1: //Day position
                         //Change to night
@@ -263,11 +263,11 @@ public class GameMaster : MonoBehaviour
 
                     break;
             }
-            if (i > 2)
+            if (dayPhase > 2)
             {
-                i = 0;
+                dayPhase = 0;
             }
-            i++;
+            dayPhase++;
         }
     }
     IEnumerator FadeOut(SpriteRenderer MyRenderer, float targetOpacity, float duration, GameObject timeofDay, GameObject timeofDay2)
